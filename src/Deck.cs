@@ -111,6 +111,7 @@ public class Deck : MonoBehaviour
             Destroy(cards[i].gameObject);
             cards.RemoveAt(i);
         }
+        OnCardsChanged();
         Debug.Log("デッキ削除");
     }
     private void CreateUrl()
