@@ -50,34 +50,23 @@ public class MainSceneTests
         Assert.Equal(7, Enumerable.Range(0, 8).Count(i => play.Masked("Cost" + i + " p:" + i)));
     }
 
-    [Fact]
-    public void RarityFilter()
+    [Theory]
+    [InlineData("Rarity", typeof(MasterData.Rarity))]
+    [InlineData("Kind", typeof(MasterData.Kind))]
+    public void RarityAndKindFilters(string filter, Type values)
     {
+        string Of(Row r) => filter == "Rarity" ? r.Rarity : r.Kind;
+        var names = Enum.GetNames(values);
         var play = new Play();
-        play.Do("click Gold");
-        Assert.Equal(Expected(r => r.Class == "Neutral" && r.Rarity != "Gold"), play.Count);
-        play.Do("click RarityAllOff");
+        play.Do("click " + names[1]);
+        Assert.Equal(Expected(r => r.Class == "Neutral" && Of(r) != names[1]), play.Count);
+        play.Do("click " + filter + "AllOff");
         Assert.Equal(0, play.Count);
-        play.Do("click RarityRandomOn");
-        var on = Enum.GetNames(typeof(MasterData.Rarity)).Single(c => play.Masked("Rarity" + c));
-        Assert.Equal(Expected(r => r.Class == "Neutral" && r.Rarity == on), play.Count);
-        play.Do("click RarityAllOn", "click RarityRandomOff");
-        Assert.Equal(3, Enum.GetNames(typeof(MasterData.Rarity)).Count(c => play.Masked("Rarity" + c)));
-    }
-
-    [Fact]
-    public void KindFilter()
-    {
-        var play = new Play();
-        play.Do("click Spel");
-        Assert.Equal(Expected(r => r.Class == "Neutral" && r.Kind != "Spel"), play.Count);
-        play.Do("click KindAllOff");
-        Assert.Equal(0, play.Count);
-        play.Do("click KindRandomOn");
-        var on = Enum.GetNames(typeof(MasterData.Kind)).Single(c => play.Masked("Kind" + c));
-        Assert.Equal(Expected(r => r.Class == "Neutral" && r.Kind == on), play.Count);
-        play.Do("click KindAllOn", "click KindRandomOff");
-        Assert.Equal(2, Enum.GetNames(typeof(MasterData.Kind)).Count(c => play.Masked("Kind" + c)));
+        play.Do("click " + filter + "RandomOn");
+        var on = names.Single(c => play.Masked(filter + c));
+        Assert.Equal(Expected(r => r.Class == "Neutral" && Of(r) == on), play.Count);
+        play.Do("click " + filter + "AllOn", "click " + filter + "RandomOff");
+        Assert.Equal(names.Length - 1, names.Count(c => play.Masked(filter + c)));
     }
 
     [Fact]
