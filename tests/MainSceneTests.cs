@@ -115,7 +115,7 @@ public class MainSceneTests
         Assert.Equal(new[] { shown }, play.Deck);
         play.Do("key space", "key space");
         Assert.Equal(2, play.Deck.Count);
-        play.Do("hold space 1");
+        play.Do("click ClassAllOn", "hold space 1");
         Assert.True(play.Deck.Count > 4);
         play.Do("click ClassAllOff");
         Assert.Null(play.Find("RouletteButton"));
