@@ -1,8 +1,8 @@
 // Stand-in for Unity's UI, events and TextMesh Pro (not their code): the components that the scripts
 // use, holding their state so that the host can click them and print the screen.
 using System.Collections.Generic;
-using UnityEngine.Events;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events

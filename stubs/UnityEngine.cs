@@ -74,30 +74,26 @@ namespace UnityEngine
         // hierarchy point at the copies. Listeners and other run-time state are not fields that copy.
         private static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
         {
+            object Mapped(object value) => value is Object o && map.TryGetValue(o, out var copy) ? copy : value;
             for (var type = from.GetType(); type != typeof(Object); type = type.BaseType)
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))))
+                    if (field.IsPublic || field.IsDefined(typeof(SerializeField)))
                     {
                         var value = field.GetValue(from);
-                        if (value is Object o)
-                        {
-                            field.SetValue(to, map.TryGetValue(o, out var mapped) ? mapped : o);
-                        }
-                        else if (value is IList list && !(value is string))
+                        if (value is IList list)
                         {
                             var copy = value is Array a ? Array.CreateInstance(a.GetType().GetElementType(), a.Length) : (IList)Activator.CreateInstance(value.GetType());
                             for (int i = 0; i < list.Count; i++)
                             {
-                                var item = list[i] is Object e && map.TryGetValue(e, out var m) ? m : list[i];
-                                if (copy is Array) { copy[i] = item; } else { copy.Add(item); }
+                                if (copy is Array) { copy[i] = Mapped(list[i]); } else { copy.Add(Mapped(list[i])); }
                             }
                             field.SetValue(to, copy);
                         }
-                        else if (value == null || value is string || value.GetType().IsValueType)
+                        else if (value == null || value is Object || value is string || value.GetType().IsValueType)
                         {
-                            field.SetValue(to, value);
+                            field.SetValue(to, Mapped(value));
                         }
                     }
                 }
