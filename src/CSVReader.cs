@@ -52,5 +52,6 @@ public class CSVReader : MonoBehaviour
         {
             Debug.Log(request.downloadHandler.text);
         }
+        request.Dispose();
     }
 }

@@ -160,10 +160,10 @@ public class Deck : MonoBehaviour
         #region ニュートラルデッキ
         if (deckClass == MasterData.ClassType.Neutral)
         {
-            // With only neutral cards, a class is picked at random from every enum value, Neutral
-            // included.
+            // With only neutral cards, a class is picked at random from the enum values after
+            // Neutral.
             int count = System.Enum.GetValues(typeof(MasterData.ClassType)).Length;
-            int index = UnityEngine.Random.Range(0, count);
+            int index = UnityEngine.Random.Range(1, count);
             MasterData.ClassType heroClass = (MasterData.ClassType)System.Enum.ToObject(typeof(MasterData.ClassType), index);
             Debug.Log("クラスランダム追加" + heroClass.ToString());
             deckClass = heroClass;

@@ -44,6 +44,8 @@ public class MainSceneController : MonoBehaviour
             { State.DeckDeleteConfirm, new StateMacheneNormalTask().Begin(() =>
             {
                 var dialogWindow = DialogWindowManager.instance.CreateWindow(MasterData.AnimationNames.SlideIn_Top);
+                // A dialog still open (after Q) or closing keeps its own buttons, which end this state.
+                if (dialogWindow == null) { return; }
                 dialogWindow.CreateButton("削除する", () =>
                 {
                     // The state moves to waiting before the slide-out, so a second click or key

@@ -16,7 +16,7 @@ namespace UnityEngine.Networking
         public string text { get; internal set; } = "";
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private string url;
@@ -29,6 +29,11 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri)
         {
             return new UnityWebRequest { url = uri };
+        }
+
+        // Nothing native is held here.
+        public void Dispose()
+        {
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest()

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -226,5 +227,12 @@ public class MainSceneTests
         Assert.False(play.Masked("RouletteButton"));
         play.Do("key q", "key space");
         Assert.True(play.Masked("RouletteButton"));
+        var output = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        play.Do("key d", "click キャンセル", "frames 2");
+        Console.SetOut(output);
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Null(play.Find("DialogWindow(Clone)"));
     }
 }
