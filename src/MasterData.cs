@@ -117,18 +117,18 @@ public static class MasterData
             }
 
             string[] param = item.Split(',');
-            var id = param[0].Replace("\"", "");
-            var name = param[1].Replace("\"", "");
-            var rarityStr = param[2].Replace("\"", "");
-            var kindStr = param[3].Replace("\"", "");
-            var classStr = param[4].Replace("\"", "");
-            var costStr = param[5].Replace("\"", "");
-            var packStr = param[6].Replace("\"", "");
-            var detail = param[7].Replace("\"", "");
+            var packStr = param[0].Replace("\"", "");
+            var classStr = param[1].Replace("\"", "");
+            var kindStr = param[2].Replace("\"", "");
+            var rarityStr = param[3].Replace("\"", "");
+            var costStr = param[4].Replace("\"", "");
+            var name = param[5].Replace("\"", "");
+            var hash = param[6].Replace("\"", "");
+            var id = param[7].Replace("\"", "");
             // Any non-empty ninth column marks the card as resurgent.
             var isResurgent = param[8].Replace("\"", "") != "";
 
-            CardData data = new CardData(id, name, costStr, kindStr, classStr, rarityStr, packStr, detail, isResurgent);
+            CardData data = new CardData(packStr, classStr, name, rarityStr, costStr, kindStr, hash, id, isResurgent);
             cardDataList.Add(data);
         }
     }
@@ -172,9 +172,8 @@ public static class MasterData
 
         List<ClassType> typeList = ClassButtonManager.instance.GetCurrentType();
         List<int> packList = PackButtonManager.instance.GetCurrentOption();
-        // The value is inverted, so this is true when rotation mode is off, and resurgent cards
-        // are left out then.
-        bool isRotation = !PackButtonManager.instance.IsRotation;
+        // Unlimited mode leaves resurgent cards out.
+        bool isUnlimited = !PackButtonManager.instance.IsRotation;
         foreach (CardData data in cardDataList)
         {
             if (typeList.Contains(data.ClassId) &&
@@ -184,7 +183,7 @@ public static class MasterData
                 KindButtonManager.Instance.IsContains(data.Kind)
             )
             {
-                if (isRotation && data.IsResurgent)
+                if (isUnlimited && data.IsResurgent)
                 {
                     continue;
                 }

@@ -46,20 +46,20 @@ public class MasterDataLoader : MonoBehaviour
             // A plain comma split with quotes stripped afterwards, so a quoted value must not
             // contain a comma.
             var card = dataTable[i].Split(',');
-            var mctgr = card[0].Replace("\"", "");
-            var name = card[1].Replace("\"", "");
-            var type = card[2].Replace("\"", "");
-            var attack = card[3].Replace("\"", "");
-            var health = card[4].Replace("\"", "");
-            var species = card[5].Replace("\"", "");
-            var skill = card[6].Replace("\"", "");
-            var resi = card[7].Replace("\"", "");
-            // A card counts as usable when its ninth column holds anything once the quotes are
+            var pack = card[0].Replace("\"", "");
+            var classType = card[1].Replace("\"", "");
+            var kind = card[2].Replace("\"", "");
+            var rarity = card[3].Replace("\"", "");
+            var cost = card[4].Replace("\"", "");
+            var name = card[5].Replace("\"", "");
+            var hash = card[6].Replace("\"", "");
+            var id = card[7].Replace("\"", "");
+            // A card counts as resurgent when its ninth column holds anything once the quotes are
             // removed.
-            var isUseable = card[8].Replace("\"", "") != "";
-            // The constructor takes species before attack and type after health, so arguments are
-            // not in column order.
-            MasterData.AddCardData(new CardData(mctgr, name, species, attack, health, type, skill, resi, isUseable));
+            var isResurgent = card[8].Replace("\"", "") != "";
+            // The constructor takes name before rarity and kind after cost, so arguments are not in
+            // column order.
+            MasterData.AddCardData(new CardData(pack, classType, name, rarity, cost, kind, hash, id, isResurgent));
         }
         
         var packTable = File.ReadAllLines(Path.Combine(Application.streamingAssetsPath, "PackDataTable.csv"));
