@@ -60,9 +60,8 @@ public class CostButtonManager : MonoBehaviour
             var numButton = numButtons[i];
             var pushedNum = i;
             numButton.Button.onClick.AddListener(()=>Pushed(pushedNum));
-            var targetChild = numButton.gameObject;
             // The index is added to the object name to mark which cost each button stands for.
-            targetChild.name += " p:" + pushedNum;
+            numButton.gameObject.name += " p:" + pushedNum;
         }
     }
     private void Pushed(int num)
@@ -107,17 +106,16 @@ public class CostButtonManager : MonoBehaviour
     }
     private void RandomOff()
     {
-        // Despite the name, this gathers the buttons that are on, and one of them is switched off.
-        var falseList = new List<int>();
+        var trueList = new List<int>();
         for (int i = 0; i < numButtons.Count; i++)
         {
             if (numButtons[i].IsMaskActive)
             {
-                falseList.Add(i);
+                trueList.Add(i);
             }
         }
-        if (falseList.Count == 0) { return; }
-        var index = UnityEngine.Random.Range(0, falseList.Count);
-        Pushed(falseList[index]);
+        if (trueList.Count == 0) { return; }
+        var index = UnityEngine.Random.Range(0, trueList.Count);
+        Pushed(trueList[index]);
     }
 }

@@ -50,14 +50,14 @@ public class KindButtonManager : MonoBehaviour
     void Awake()
     {
         Instance = this;
-        ButtonButtonProperty();
+        SetButtonProperty();
     }
 
     /// <summary>
     /// Wires the bulk buttons and each toggle once at Awake, so calling this again would add
     /// duplicate listeners and toggle twice per click.
     /// </summary>
-    private void ButtonButtonProperty()
+    private void SetButtonProperty()
     {
         allOnButton.onClick.AddListener(AllOn);
         allOffButton.onClick.AddListener(AllOff);

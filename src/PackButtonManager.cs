@@ -53,7 +53,7 @@ public class PackButtonManager : MonoBehaviour
         {
             CreateChildren();
             AllRotationOn();
-            PushedUnlimitedButtonButton();
+            PushedUnlimitedButton();
         });
 
     }
@@ -79,7 +79,7 @@ public class PackButtonManager : MonoBehaviour
             res.Add(packButtonList[0].Index);
         }
         // With 12 packs in rotation mode the loop starts at 7 and checks indices 7 to 11.
-        int start = IsRotation ? packButtonList.Count - 5 : 1;
+        int start = IsRotation ? packButtonList.Count - MasterData.RotationPackCount : 1;
         for (int i = start; i < packButtonList.Count; i++)
         {
             if (packButtonList[i].IsMaskActive)
@@ -96,7 +96,7 @@ public class PackButtonManager : MonoBehaviour
         allOffButton.onClick.AddListener(AllOff);
         randomOnButton.onClick.AddListener(RandomOn);
         allRotationOnButton.onClick.AddListener(AllRotationOn);
-        unlimitedButton.Button.onClick.AddListener(PushedUnlimitedButtonButton);
+        unlimitedButton.Button.onClick.AddListener(PushedUnlimitedButton);
     }
 
     private void AllOn()
@@ -123,19 +123,19 @@ public class PackButtonManager : MonoBehaviour
     /// </summary>
     private void RandomOn()
     {
-        List<PackButton> arrayList = new List<PackButton>();
+        List<PackButton> falseList = new List<PackButton>();
         foreach (var packButton in packButtonList)
         {
             if (!packButton.IsMaskActive)
             {
-                arrayList.Add(packButton);
+                falseList.Add(packButton);
             }
         }
-        if (arrayList.Count == 0)
+        if (falseList.Count == 0)
         {
             return;
         }
-        arrayList[Random.Range(0, arrayList.Count)].SetMaskActive(true);
+        falseList[Random.Range(0, falseList.Count)].SetMaskActive(true);
         MainSceneController.instance.OnOptionChanged();
     }
 
@@ -157,7 +157,7 @@ public class PackButtonManager : MonoBehaviour
     /// <summary>
     /// Toggles the mode first, so the IsRotation check below already reflects the new state.
     /// </summary>
-    private void PushedUnlimitedButtonButton()
+    private void PushedUnlimitedButton()
     {
         unlimitedButton.SetMaskActive(!unlimitedButton.IsMaskActive);
 

@@ -54,13 +54,13 @@ public class RarityButtonManager : MonoBehaviour
     void Awake()
     {
         Instance = this;
-        ButtonButtonProperty();
+        SetButtonProperty();
     }
 
     /// <summary>
     /// Registers listeners once at Awake; calling it again would make each click toggle twice.
     /// </summary>
-    private void ButtonButtonProperty()
+    private void SetButtonProperty()
     {
         allOnButton.onClick.AddListener(AllOn);
         allOffButton.onClick.AddListener(AllOff);
