@@ -100,9 +100,8 @@ public class Deck : MonoBehaviour
     /// </summary>
     private Transform ContentTransform()
     {
-        // The divisor 5 matches oneCellMaxCount; contents needs at least 8 entries to hold 40
-        // cards.
-        return contents[cards.Count / 5].transform;
+        // contents needs at least 8 entries to hold 40 cards.
+        return contents[cards.Count / oneCellMaxCount].transform;
     }
     public void AllDelete()
     {
@@ -164,7 +163,7 @@ public class Deck : MonoBehaviour
             // Neutral.
             int count = System.Enum.GetValues(typeof(MasterData.ClassType)).Length;
             int index = UnityEngine.Random.Range(1, count);
-            MasterData.ClassType heroClass = (MasterData.ClassType)System.Enum.ToObject(typeof(MasterData.ClassType), index);
+            MasterData.ClassType heroClass = (MasterData.ClassType)index;
             Debug.Log("クラスランダム追加" + heroClass.ToString());
             deckClass = heroClass;
 
@@ -206,10 +205,10 @@ public class Deck : MonoBehaviour
         {
             // The bubble passes run in sequence, each one stable, so the last key wins: cost, then
             // class, kind, rarity and pack.
-            var isPasser = true;
-            while (isPasser)
+            var swapped = true;
+            while (swapped)
             {
-                isPasser = false;
+                swapped = false;
                 for (int i = 0; i < cards.Count - 1; i++)
                 {
                     if (cards[i].Data.PackId > cards[i + 1].Data.PackId)
@@ -217,17 +216,17 @@ public class Deck : MonoBehaviour
                         var temp = cards[i];
                         cards[i] = cards[i + 1];
                         cards[i + 1] = temp;
-                        isPasser = true;
+                        swapped = true;
                     }
                 }
             }
         }
         //レアリティ
         {
-            var isPasser = true;
-            while (isPasser)
+            var swapped = true;
+            while (swapped)
             {
-                isPasser = false;
+                swapped = false;
                 for (int i = 0; i < cards.Count - 1; i++)
                 {
                     if (cards[i].Data.Rarity > cards[i + 1].Data.Rarity)
@@ -235,17 +234,17 @@ public class Deck : MonoBehaviour
                         var temp = cards[i];
                         cards[i] = cards[i + 1];
                         cards[i + 1] = temp;
-                        isPasser = true;
+                        swapped = true;
                     }
                 }
             }
         }
         //種類
         {
-            var isPasser = true;
-            while (isPasser)
+            var swapped = true;
+            while (swapped)
             {
-                isPasser = false;
+                swapped = false;
                 for (int i = 0; i < cards.Count - 1; i++)
                 {
                     if (cards[i].Data.Kind > cards[i + 1].Data.Kind)
@@ -253,17 +252,17 @@ public class Deck : MonoBehaviour
                         var temp = cards[i];
                         cards[i] = cards[i + 1];
                         cards[i + 1] = temp;
-                        isPasser = true;
+                        swapped = true;
                     }
                 }
             }
         }
 
         {
-            var isPasser = true;
-            while (isPasser)
+            var swapped = true;
+            while (swapped)
             {
-                isPasser = false;
+                swapped = false;
                 for (int i = 0; i < cards.Count - 1; i++)
                 {
                     if (cards[i].Data.ClassId > cards[i + 1].Data.ClassId)
@@ -271,16 +270,16 @@ public class Deck : MonoBehaviour
                         var temp = cards[i];
                         cards[i] = cards[i + 1];
                         cards[i + 1] = temp;
-                        isPasser = true;
+                        swapped = true;
                     }
                 }
             }
         }
         {
-            var isPasser = true;
-            while (isPasser)
+            var swapped = true;
+            while (swapped)
             {
-                isPasser = false;
+                swapped = false;
                 for (int i = 0; i < cards.Count - 1; i++)
                 {
                     if (cards[i].Data.Cost > cards[i + 1].Data.Cost)
@@ -288,7 +287,7 @@ public class Deck : MonoBehaviour
                         var temp = cards[i];
                         cards[i] = cards[i + 1];
                         cards[i + 1] = temp;
-                        isPasser = true;
+                        swapped = true;
                     }
                 }
             }
@@ -305,7 +304,7 @@ public class Deck : MonoBehaviour
         for (int i = 0; i < cards.Count; i++)
         {
             // With 5 per cell, index 12 lands in contents[2].
-            var contentNum = (int)i / oneCellMaxCount;
+            var contentNum = i / oneCellMaxCount;
             var containerTransform = contents[contentNum].transform;
             cards[i].transform.SetParent(containerTransform, false);
         }
