@@ -28,19 +28,19 @@ public class CSVReader : MonoBehaviour
     /// </summary>
     public void ReLoadGoogleSheet()
     {
-        StartCoroutine(Method(SHEET_NAME));
+        StartCoroutine(DownloadSheet(SHEET_NAME));
     }
 
 
     /// <summary>
     /// スプレッドシートからデータをダウンロードするコルーチン
     /// </summary>
-    /// <param name="_SHEET_NAME">タブの名前</param>
-    private IEnumerator Method(string _SHEET_NAME)
+    /// <param name="sheetName">タブの名前</param>
+    private IEnumerator DownloadSheet(string sheetName)
     {
         // The sheet name is appended unescaped, so a name with spaces or symbols has to be
         // URL-safe.
-        UnityWebRequest request = UnityWebRequest.Get(string.Format("https://docs.google.com/spreadsheets/d/{0}/gviz/tq?tqx=out:csv&sheet=", SHEET_ID) + _SHEET_NAME);
+        UnityWebRequest request = UnityWebRequest.Get(string.Format("https://docs.google.com/spreadsheets/d/{0}/gviz/tq?tqx=out:csv&sheet=", SHEET_ID) + sheetName);
         yield return request.SendWebRequest();
 
         if (request.isHttpError || request.isNetworkError)

@@ -34,7 +34,6 @@ public static class MyRandom
 
     public static Vector3 RandomVec(Vector3 min, Vector3 max)
     {
-        var rand = new Vector3(UnityEngine.Random.Range(min.x, max.x), UnityEngine.Random.Range(min.y, max.y), UnityEngine.Random.Range(min.z, max.z));
-        return rand;
+        return new Vector3(UnityEngine.Random.Range(min.x, max.x), UnityEngine.Random.Range(min.y, max.y), UnityEngine.Random.Range(min.z, max.z));
     }
 }
